@@ -40,14 +40,21 @@ public class AdsManager
     bool RemoteConfigNewValuesActivated = false;
 
     /// <summary>
-    /// Outside the editor, reads the interval once from the Remote Config values that are active at
-    /// startup.
+    /// Subscribes to the SDK's and the promo manager's events; outside the editor, reads the
+    /// interval once from the Remote Config values that are active at startup and starts the promo
+    /// plugin.
     /// </summary>
     public void Init()
     {
+        AlvaraYUMIHelper.Instance.yumiMediationInterstitialWillDismissScreenEvent += yumiMediationInterstitialWillDismissScreenEvent;
+        AlvaraYUMIHelper.Instance.yumiMediationVideoDidCloseEvent += yumiMediationVideoDidCloseEvent;
+        AlvaraYUMIHelper.Instance.yumiMediationVideoDidRewardEvent += yumiMediationVideoDidRewardEvent;
+        AlvaraPromoManager.AlvaraPromoWindowVideoLoadSuccessEvent += AlvaraPromoWindowVideoLoadSuccessEvent;
+
         if (!Application.isEditor)
         {
             SetInterstitialIntervalFromRemoteConfig();
+            AlvaraPromoUnity.initPromoWithDebug(false);
         }
     }
 
@@ -99,12 +106,14 @@ public class AdsManager
 
     public void ShowInterstitial()
     {
-        
+        IsAdPlaying = true;
+        lastAdTime = Time.time;
+        AlvaraYUMIHelper.Instance.ShowInterstitial();
     }
 
     public bool ShouldShowInterstitial()
     {
-        return true;
+        return InterstitialAdIsReady && !UserProgress.Instance.GetNoAds() && Time.time - lastAdTime >= interstitialIntervalInSeconds;
     }
 
     ShowRewardedDelegate _rewardedCallback = null;
@@ -113,7 +122,9 @@ public class AdsManager
     public void ShowRewarded(ShowRewardedDelegate callback)
     {
         _rewardedCallback = callback;
-        _rewardedShouldReward = true;
+        _rewardedShouldReward = false;
+        IsAdPlaying = true;
+        AlvaraYUMIHelper.Instance.PlayRewardedVideo();
     }
 
     public bool CanWeShowRewarded()

@@ -126,6 +126,6 @@ public class UserProgress
 
     public bool GetNoAds()
     {
-        return true;
+        return getIntForKey("no_ads") == 1;
     }
 }
