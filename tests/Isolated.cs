@@ -71,7 +71,5 @@ static class Play
         }
     }
 
-    public static GameObject Find(string name) => GameObject.Find(name);
-
     public static void Click(string name) => Assert.True(Host.Click(GameObject.Find(name)), name + " takes no click");
 }

@@ -168,7 +168,6 @@ namespace UnityEngine
         }
 
         public void SetFloat(int nameID, float value) => m_Floats[nameID] = value;
-        public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
         public float GetFloat(int nameID) => m_Floats.TryGetValue(nameID, out float v) ? v : 0;
         public float GetFloat(string name) => GetFloat(Shader.PropertyToID(name));
 
