@@ -3,6 +3,7 @@
  * references that the scripts look up or are given, with the buttons wired to their handlers.
  */
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -34,8 +35,7 @@ public static class Scenes
 
 	static T Add<T>(string name, Component parent, params Type[] more) where T : Component
 	{
-		GameObject go = Make(name, parent, more);
-		return go.AddComponent<T>();
+		return Make(name, parent, more.Append(typeof(T)).ToArray()).GetComponent<T>();
 	}
 
 	static Text Label(string name, Component parent, string text)
@@ -86,13 +86,13 @@ public static class Scenes
 		Purchaser purchaser = Add<Purchaser>("Purchaser", null);
 		Add<AlvaraPromoManager>("AlvaraPromoManager", null);
 
-		HUD hud = Add<HUD>("HUD", null, typeof(RectTransform));
+		HUD hud = Add<HUD>("HUD", null);
 		hud.purchaser = purchaser;
 
-		hud.topPanel = Make("TopPanel", hud, typeof(RectTransform)).transform;
+		hud.topPanel = Make("TopPanel", hud).transform;
 		hud.money = Label("Money", hud.topPanel, "$0");
-		PicsIcons icons = Add<PicsIcons>("PicsIcons", hud.topPanel, typeof(RectTransform));
-		Make("Content", Make("Viewport", icons, typeof(RectTransform)).transform, typeof(RectTransform));
+		PicsIcons icons = Add<PicsIcons>("PicsIcons", hud.topPanel);
+		Make("Content", Make("Viewport", icons).transform, typeof(RectTransform));
 		Icon("Arrow", MakeButton("Button", icons, icons.onTopPanelArrowClick));
 		icons.lockedPic = Icon("LockedPic", prefabs);
 		icons.notSeenPic = Icon("NotSeenPic", prefabs);
@@ -115,7 +115,7 @@ public static class Scenes
 		bonus.gameObject.SetActive(false);
 		hud.bonus = bonus;
 
-		BonusPopup bonusPopup = Add<BonusPopup>("BonusPopup", hud, typeof(RectTransform));
+		BonusPopup bonusPopup = Add<BonusPopup>("BonusPopup", hud);
 		MakeButton("TapOutside", bonusPopup, bonusPopup.OnTapOutsidePopup);
 		bonusPopup.message = Label("BonusMessage", bonusPopup, "");
 		bonusPopup.earnings = Label("BonusEarnings", bonusPopup, "");
@@ -124,8 +124,8 @@ public static class Scenes
 		bonusPopup.gameObject.SetActive(false);
 		hud.bonusPopup = bonusPopup;
 
-		AwayPopup away = Add<AwayPopup>("AwayPopup", hud, typeof(RectTransform));
-		away.popupContent = Add<Animator>("AwayContent", away, typeof(RectTransform));
+		AwayPopup away = Add<AwayPopup>("AwayPopup", hud);
+		away.popupContent = Add<Animator>("AwayContent", away);
 		away.earnings = Label("AwayEarnings", away.popupContent, "While you were away you drew {count} pictures\nand earned ${earnings}");
 		away.earnings.gameObject.AddComponent<Localize>();
 		away.doubleItButton = MakeButton("DoubleIt", away.popupContent, away.OnDoubleItClick);
@@ -134,14 +134,14 @@ public static class Scenes
 		away.gameObject.SetActive(false);
 		hud.awayPopup = away;
 
-		SellPicture sell = Add<SellPicture>("SellPicture", hud, typeof(RectTransform));
+		SellPicture sell = Add<SellPicture>("SellPicture", hud);
 		sell.price = Label("SellPrice", sell, "");
 		MakeButton("SellButton", sell, sell.OnSellClick);
 		sell.gameObject.SetActive(false);
 		hud.sellPicture = sell;
 
-		LevelUpPopup levelUp = Add<LevelUpPopup>("LevelUpPopup", hud, typeof(RectTransform));
-		levelUp.popupContent = Add<Animator>("LevelUpContent", levelUp, typeof(RectTransform));
+		LevelUpPopup levelUp = Add<LevelUpPopup>("LevelUpPopup", hud);
+		levelUp.popupContent = Add<Animator>("LevelUpContent", levelUp);
 		Label("LevelUpMessage", levelUp.popupContent, "Level up!\nA new picture is unlocked");
 		MakeButton("LevelUpButton", levelUp.popupContent, levelUp.OnLevelUpClick);
 		levelUp.gameObject.SetActive(false);
@@ -182,7 +182,7 @@ public static class Scenes
 		Add<AlvaraPromoUnity3dPluginsDemo>("PromoDemo", null);
 		Add<AlvaraPromoManager>("AlvaraPromoManager", null);
 		AlvaraPromoEventListener listener = Add<AlvaraPromoEventListener>("AlvaraPromoEventListener", null);
-		listener.Obj = Add<PromoteHTManager>("IconTitle", prefabs, typeof(RectTransform)).gameObject;
+		listener.Obj = Add<PromoteHTManager>("IconTitle", prefabs).gameObject;
 	}
 
 	static void WheelExample()

@@ -68,7 +68,9 @@ namespace UnityEngine
         {
             this.name = name;
             Host.s_Objects.Add(this);
-            AttachComponent(components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform());
+            // A UI Graphic's object gets a RectTransform, as in Unity.
+            bool rect = components.Any(t => t == typeof(RectTransform) || typeof(UI.Graphic).IsAssignableFrom(t));
+            AttachComponent(rect ? new RectTransform() : new Transform());
             foreach (Type t in components)
                 if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
         }
@@ -88,24 +90,10 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            if (typeof(UI.Graphic).IsAssignableFrom(type) && !(transform is RectTransform)) ReplaceTransform();
             var c = (Component)Activator.CreateInstance(type, true);
             AttachComponent(c);
             if (!Host.s_Loading && activeInHierarchy && c is MonoBehaviour mb) mb.Activate();
             return c;
-        }
-
-        void ReplaceTransform()
-        {
-            Transform old = transform;
-            var rt = new RectTransform();
-            rt.m_GameObject = this;
-            rt.CopyFrom(old);
-            foreach (Transform child in old.m_Children.ToList()) child.m_Parent = rt;
-            rt.m_Children.AddRange(old.m_Children);
-            if (old.m_Parent != null) old.m_Parent.m_Children[old.m_Parent.m_Children.IndexOf(old)] = rt;
-            rt.m_Parent = old.m_Parent;
-            m_Components[0] = rt;
         }
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
@@ -235,13 +223,6 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
-
-        internal void CopyFrom(Transform o)
-        {
-            localPosition = o.localPosition;
-            localRotation = o.localRotation;
-            localScale = o.localScale;
-        }
 
         public Transform parent { get => m_Parent; set => SetParent(value); }
         public int childCount => m_Children.Count;
