@@ -44,7 +44,7 @@ public class Bonus : MonoBehaviour {
 
 		// After five free bonuses the popup only offers collecting through an ad, so the bonus is
 		// held back while no rewarded ad is ready.
-		if (UserProgress.Instance.getIntForKey ("FreeBonusCount") > 5) {
+		if (UserProgress.Instance.getIntForKey ("FreeBonusCount") >= 5) {
 			if (!AdsManager.Instance.CanWeShowRewarded ()) {
 				return false;
 			}

@@ -24,7 +24,7 @@ public class PicsIcons : MonoBehaviour
 		_content = transform.Find("Viewport/Content").transform;
 		_arrow = transform.Find("Button/Arrow").transform;
 
-		float contentWidth = 110 * LevelsAndPictures.Instance.AllPictures.Count;
+		float contentWidth = 115 * LevelsAndPictures.Instance.AllPictures.Count;
 		RectTransform contentRect = _content.GetComponent<RectTransform>();
 		contentRect.sizeDelta = new Vector2(contentWidth, contentRect.sizeDelta.y);
 

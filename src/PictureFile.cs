@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Runtime.Serialization.Formatters.Binary;
 
@@ -61,9 +62,9 @@ public struct PictureFile
                 triangle.colorG = triangleColor.g;
                 triangle.colorB = triangleColor.b;
 
-                triangle.a = new Vec2(float.Parse(splitted[3]), float.Parse(splitted[4]));
-                triangle.b = new Vec2(float.Parse(splitted[5]), float.Parse(splitted[6]));
-                triangle.c = new Vec2(float.Parse(splitted[7]), float.Parse(splitted[8]));
+                triangle.a = new Vec2(float.Parse(splitted[3], CultureInfo.InvariantCulture), float.Parse(splitted[4], CultureInfo.InvariantCulture));
+                triangle.b = new Vec2(float.Parse(splitted[5], CultureInfo.InvariantCulture), float.Parse(splitted[6], CultureInfo.InvariantCulture));
+                triangle.c = new Vec2(float.Parse(splitted[7], CultureInfo.InvariantCulture), float.Parse(splitted[8], CultureInfo.InvariantCulture));
                 triangle.calcBB();
                 result.triangles.Add(triangle);                
             }

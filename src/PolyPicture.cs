@@ -95,22 +95,27 @@ public class PolyPicture : MonoBehaviour
         var assetBundle = AssetBundle.LoadFromFile(Path.Combine (Application.streamingAssetsPath, "picfiles"));
         PictureFile fileDescription;
         
-      
-        if ( assetBundle.Contains(PicDef.Name))
+        try
         {
-            fileDescription = PictureFile.loadFromAssetBundle(assetBundle, PicDef.Name);
+            if ( assetBundle.Contains(PicDef.Name))
+            {
+                fileDescription = PictureFile.loadFromAssetBundle(assetBundle, PicDef.Name);
          
-        }
-        else
-        {
-            fileDescription = PictureFile.ParsePictureFile(String.Format("/Users/dev/work/IdlePainter3D/picfiles/{0}/{1}.txt", PicDef.Type,
-                PicDef.Name));
-        }
+            }
+            else
+            {
+                fileDescription = PictureFile.ParsePictureFile(String.Format("picfiles/{0}/{1}.txt", PicDef.Type,
+                    PicDef.Name));
+            }
         
     
-        ChooseModelType();
-        _pictureFileToModelConverter.LoadPictureFileIntoPolyPicture(PicDef, fileDescription, this, LoadedModelType);
-        assetBundle.Unload(true);
+            ChooseModelType();
+            _pictureFileToModelConverter.LoadPictureFileIntoPolyPicture(PicDef, fileDescription, this, LoadedModelType);
+        }
+        finally
+        {
+            assetBundle.Unload(true);
+        }
         
 
         ChooseDrawOrder();

@@ -87,11 +87,11 @@ public class UpgradesPanel : MonoBehaviour
 
         double playerMoney = UserProgress.Instance.Money;
 
-        pensUpgradeButton.interactable = playerMoney >= Upgrades.Instance.Pens.getNextLevelPrice();
-        speedUpgradeButton.interactable = playerMoney >= Upgrades.Instance.Speed.getNextLevelPrice();
-        rewardUpgradeButton.interactable = playerMoney >= Upgrades.Instance.Reward.getNextLevelPrice();
-        widthUpgradeButton.interactable = playerMoney >= Upgrades.Instance.Width.getNextLevelPrice();
-        sellUpgradeButton.interactable = playerMoney >= Upgrades.Instance.Sell.getNextLevelPrice();
+        pensUpgradeButton.interactable = playerMoney >= Upgrades.Instance.Pens.getNextLevelPrice() && !Upgrades.Instance.Pens.isLastLevel();
+        speedUpgradeButton.interactable = playerMoney >= Upgrades.Instance.Speed.getNextLevelPrice() && !Upgrades.Instance.Speed.isLastLevel();
+        rewardUpgradeButton.interactable = playerMoney >= Upgrades.Instance.Reward.getNextLevelPrice() && !Upgrades.Instance.Reward.isLastLevel();
+        widthUpgradeButton.interactable = playerMoney >= Upgrades.Instance.Width.getNextLevelPrice() && !Upgrades.Instance.Width.isLastLevel();
+        sellUpgradeButton.interactable = playerMoney >= Upgrades.Instance.Sell.getNextLevelPrice() && !Upgrades.Instance.Sell.isLastLevel();
 
         if (!HUD.Instance.DoNotDraw)
         {

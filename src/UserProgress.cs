@@ -40,9 +40,10 @@ public class UserProgress
     public void SaveToDisk()
     {
         BinaryFormatter binary = new BinaryFormatter();
-        FileStream file = File.Create(__fileName);
-        binary.Serialize(file, this);
-        file.Close();
+        using (FileStream file = File.Create(__fileName))
+        {
+            binary.Serialize(file, this);
+        }
     }
 
     public int PenLevel = 0;
@@ -80,6 +81,7 @@ public class UserProgress
         LastClosedTime = DateTime.MinValue;
 
         SoldCount.Clear();
+        PicStarted?.Clear();
     }
 
     public int getSoldCount(string name)

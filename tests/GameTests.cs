@@ -233,6 +233,7 @@ public class GameTests
             float y = HUD.Instance.topPanel.localPosition.y;
             Assert.False(content.gameObject.activeSelf);
             Assert.Equal(LevelsAndPictures.Instance.AllPictures.Count, content.childCount);
+            Assert.True(Icon(content.childCount - 1).rectTransform.anchoredPosition.x + 55 <= content.GetComponent<RectTransform>().sizeDelta.x);
 
             Play.Click("HUD/TopPanel/PicsIcons/Button");
             Assert.True(content.gameObject.activeSelf);

@@ -2,6 +2,7 @@
 // levels, upgrades and away earnings.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -57,6 +58,17 @@ public class RulesTests
         PictureFileTriangle upper = file.triangles[1];
         Assert.True(upper.offsetA && upper.offsetB && !upper.offsetC);
         Assert.DoesNotContain(file.triangles.Where(t => t.figureIndex != 1), t => t.offsetA || t.offsetB || t.offsetC);
+
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(2.5f, PictureFile.ParsePictureFile(WriteText("10 10 #000000\n#ff0000 0 0 2.5 0 5 0 0 5\n")).triangles[0].a.x);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
