@@ -83,7 +83,7 @@ public class AlvaraPromoEventListener : MonoBehaviour
             // was ever saved.
             if(adcontent != null && adcontent != string.Empty)
             {
-                GameObject go = (GameObject)Instantiate(Obj);
+                GameObject go = Instantiate(Obj);
                 objList.Add(go);
                 PromoteHTManager.Instances.ParsingCallback(adcontent);
             }

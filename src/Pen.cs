@@ -148,7 +148,7 @@ public class Pen : MonoBehaviour
 					_curLine = _currentFillLines[_currentLineIndex];
 				}
 			}
-			_currentTriangle.Progress = Math.Min(1, _currentLineIndex / (float)(_currentFillLines.Count));
+			_currentTriangle.Progress = Math.Min(1, _currentLineIndex / (float)_currentFillLines.Count);
 
 			// when triangle is done
 			if (_currentLineIndex >= _currentFillLines.Count)

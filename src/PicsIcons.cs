@@ -36,7 +36,7 @@ public class PicsIcons : MonoBehaviour
 			if (soldCount > 0)
 			{
 				icon = Instantiate(seenPic, Vector3.zero, Quaternion.identity).GetComponent<Image>();
-				icon.sprite = (_iconsAssets.LoadAsset<Sprite>(pic.Name));
+				icon.sprite = _iconsAssets.LoadAsset<Sprite>(pic.Name);
 				icon.tag = picIconTag;
 			}
 			else
@@ -75,7 +75,7 @@ public class PicsIcons : MonoBehaviour
 	public void updatePicIcon(PolyPicture pic)
 	{
 		int idx = LevelsAndPictures.Instance.getPictureIndex(pic.PicName);
-		_icons[idx].sprite = (_iconsAssets.LoadAsset<Sprite>(pic.PicName));
+		_icons[idx].sprite = _iconsAssets.LoadAsset<Sprite>(pic.PicName);
 		_icons[idx].tag = picIconTag;
 	}
 

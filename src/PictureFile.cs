@@ -132,9 +132,7 @@ public struct PictureFile
         keys.Sort();
         for (int i = 0; i < keys.Count; i++)
         {
-            int live = keys[i];
-            int substitution = (int)(i);
-            result[live] = substitution;
+            result[keys[i]] = i;
         }
 
         return result;

@@ -477,7 +477,7 @@ public class PolyPicture : MonoBehaviour
         VisibleTrianglesCenter = transform.TransformPoint(VisibleTrianglesCenter);
         VisibleTrianglesMaxWidth = Mathf.Max(VisibleTrianglesBounds.size.x, VisibleTrianglesBounds.size.y, VisibleTrianglesBounds.size.z); 
         
-        var k = (float)Screen.height / (float)Screen.width;
+        var k = (float)Screen.height / Screen.width;
         if (k > 1.8f)
         {
             var powerRatio = 1.7777778f; 

@@ -83,7 +83,7 @@ public class UpgradesPanel : MonoBehaviour
 
     void Update()
     {
-        (GetComponent<Image>() as Graphic).color = camera.backgroundColor;
+        GetComponent<Image>().color = camera.backgroundColor;
 
         double playerMoney = UserProgress.Instance.Money;
 
