@@ -69,7 +69,6 @@ public class Pen : MonoBehaviour
 		{
 			float dist = speed * Time.deltaTime;
 			_curLine.movedDist = Math.Min(_curLine.length, _curLine.movedDist + dist);
-			Vector2 toPos = _curLine.a + _curLine.dir * _curLine.movedDist;
 			float firstZ = _currentTriangle._a.z;
 			float secondZ = _currentTriangle._a2.z;
 			float penSpeed = Upgrades.Instance.Speed.getCurrentValue() - 5;
@@ -89,9 +88,8 @@ public class Pen : MonoBehaviour
 				curDist += dotDist;
 			}
 
-			Vector2 toPos2 = _curLine.a + _curLine.dir * _curLine.movedDist;
+			Vector2 toPos = _curLine.a + _curLine.dir * _curLine.movedDist;
 			float movedDistFactor = _curLine.movedDist / _curLine.length;
-			float lineWidth = width;
 			GameObject targetObject = null;
 			if (_currentLineIndex < 3)
 			{
@@ -107,19 +105,19 @@ public class Pen : MonoBehaviour
 			}
 			MeshUtils.UpdateMeshForRectangle(targetObject.GetComponent<MeshFilter>().mesh,
 											 _curLine.a,
-											 toPos2,
-											 toPos2 + (_curLine.an * (1 - movedDistFactor) + _curLine.bn * movedDistFactor) * lineWidth,
-											 _curLine.a + _curLine.an * lineWidth,
+											 toPos,
+											 toPos + (_curLine.an * (1 - movedDistFactor) + _curLine.bn * movedDistFactor) * width,
+											 _curLine.a + _curLine.an * width,
 											 firstZ,
 											 secondZ,
 											 _currentTriangle.Color);
 
-			Vector2 endPenPos = toPos2 + (_curLine.an * (1 - movedDistFactor) + _curLine.bn * movedDistFactor) * lineWidth;
-			transform.localPosition = new Vector3((toPos2.x + endPenPos.x) * 0.5f, (toPos2.y + endPenPos.y) * 0.5f, 0);
+			Vector2 endPenPos = toPos + (_curLine.an * (1 - movedDistFactor) + _curLine.bn * movedDistFactor) * width;
+			transform.localPosition = new Vector3((toPos.x + endPenPos.x) * 0.5f, (toPos.y + endPenPos.y) * 0.5f, 0);
 			cube1.localPosition = new Vector3(cube1.localPosition.x, cube1.localPosition.y, firstZ - cube1.localScale.z * 0.5f);
 			cube2.localPosition = new Vector3(cube1.localPosition.x, cube1.localPosition.y, secondZ + cube2.localScale.z * 0.5f);
 
-			float curCubeScale = Math.Min(1, lineWidth);
+			float curCubeScale = Math.Min(1, width);
 			cube1.localScale = new Vector3(curCubeScale, curCubeScale, curCubeScale);
 			cube2.localScale = new Vector3(curCubeScale, curCubeScale, curCubeScale);
 

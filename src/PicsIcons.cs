@@ -21,8 +21,8 @@ public class PicsIcons : MonoBehaviour
 	private void Start()
 	{
 		_iconsAssets = AssetBundle.LoadFromFile(Path.Combine(Application.streamingAssetsPath, "pic_icons"));
-		_content = transform.Find("Viewport/Content").transform;
-		_arrow = transform.Find("Button/Arrow").transform;
+		_content = transform.Find("Viewport/Content");
+		_arrow = transform.Find("Button/Arrow");
 
 		float contentWidth = 115 * LevelsAndPictures.Instance.AllPictures.Count;
 		RectTransform contentRect = _content.GetComponent<RectTransform>();

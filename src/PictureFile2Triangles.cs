@@ -92,9 +92,7 @@ public class PictureFile2Triangles
 
 		for (int i = 0; i < _tmpOldKeysSorted.Count; i++)
 		{
-			int key = _tmpOldKeysSorted[i];
-			int value = i;
-			_layerSubstitutionMap[key] = value;
+			_layerSubstitutionMap[_tmpOldKeysSorted[i]] = i;
 		}
 
 		return _layerSubstitutionMap;
@@ -118,7 +116,6 @@ public class PictureFile2Triangles
 	protected void offsetXYIfNeed(ref Vector2 a, ref Vector2 b, ref Vector2 c, ref Color color, int layerIdx, bool reflectA, bool reflectB, bool reflectC)
 	{
 		float f2 = (-layerIdx) * 0.01f;
-		float value = ((layerIdx + 1) * 0.25f);
 		if (reflectA && reflectB && reflectC)
 		{
 			Vector2 o = (a + b + c) / 3;
