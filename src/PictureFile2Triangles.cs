@@ -115,34 +115,34 @@ public class PictureFile2Triangles
 
 	protected void offsetXYIfNeed(ref Vector2 a, ref Vector2 b, ref Vector2 c, ref Color color, int layerIdx, bool reflectA, bool reflectB, bool reflectC)
 	{
-		float f2 = (-layerIdx) * 0.01f;
+		float shift = (-layerIdx) * 0.01f;
 		if (reflectA && reflectB && reflectC)
 		{
 			Vector2 o = (a + b + c) / 3;
-			a += (o - a).normalized * f2;
-			b += (o - b).normalized * f2;
-			c += (o - c).normalized * f2;
+			a += (o - a).normalized * shift;
+			b += (o - b).normalized * shift;
+			c += (o - c).normalized * shift;
 		}
 		else
 		{
 			if (reflectA && reflectB)
 			{
-				a += (c - a).normalized * f2;
-				b += (c - b).normalized * f2;
+				a += (c - a).normalized * shift;
+				b += (c - b).normalized * shift;
 			}
 			else
 			{
 				if (reflectA && reflectC)
 				{
-					a += (b - a).normalized * f2;
-					c += (b - c).normalized * f2;
+					a += (b - a).normalized * shift;
+					c += (b - c).normalized * shift;
 				}
 				else
 				{
 					if (reflectB && reflectC)
 					{
-						b += (a - b).normalized * f2;
-						c += (a - c).normalized * f2;
+						b += (a - b).normalized * shift;
+						c += (a - c).normalized * shift;
 					}
 				}
 			}

@@ -477,11 +477,11 @@ public class PolyPicture : MonoBehaviour
         VisibleTrianglesCenter = transform.TransformPoint(VisibleTrianglesCenter);
         VisibleTrianglesMaxWidth = Mathf.Max(VisibleTrianglesBounds.size.x, VisibleTrianglesBounds.size.y, VisibleTrianglesBounds.size.z); 
         
-        var k = (float)Screen.height / Screen.width;
-        if (k > 1.8f)
+        var aspect = (float)Screen.height / Screen.width;
+        if (aspect > 1.8f)
         {
-            var powerRatio = 1.7777778f; 
-            VisibleTrianglesMaxWidth *= (k / powerRatio);
+            var aspect16By9 = 1.7777778f; 
+            VisibleTrianglesMaxWidth *= (aspect / aspect16By9);
         }
     }
 

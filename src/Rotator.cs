@@ -13,22 +13,22 @@ public class Rotator : MonoBehaviour, IDragHandler
             if (Input.GetTouch (0).phase == TouchPhase.Moved) {
                 // Get movement of the finger since last frame
                 Vector2 touchDeltaPosition = Input.GetTouch(0).deltaPosition;
-                var touchPosition = Input.GetTouch(0);
-                float s = touchPosition.position.x; 
-                float position = touchPosition.position.x - touchDeltaPosition.x;
-                float under = position - s;
+                var touch = Input.GetTouch(0);
+                float currentX = touch.position.x; 
+                float previousX = touch.position.x - touchDeltaPosition.x;
+                float backwardDeltaX = previousX - currentX;
 
                 GameObject pict = GameObject.Find("Swiper");
                 
-                if (s < position)
+                if (currentX < previousX)
                 {
                     Debug.Log("right");
-                    pict.transform.Rotate(Vector3.up, -under * Time.deltaTime * zoomSpeed);
+                    pict.transform.Rotate(Vector3.up, -backwardDeltaX * Time.deltaTime * zoomSpeed);
                 }
-                 if (s > position)
+                 if (currentX > previousX)
                 {
                     Debug.Log("left");
-                    pict.transform.Rotate(Vector3.down, under * Time.deltaTime * zoomSpeed);
+                    pict.transform.Rotate(Vector3.down, backwardDeltaX * Time.deltaTime * zoomSpeed);
                 }                
             }
         }

@@ -94,12 +94,12 @@ public class PensUpgrade : Upgrade
 
         float mul = 3.2f;
         float min = 2.5f;
-        float halver = 0.95f;
+        float decay = 0.95f;
 
         while (Prices.Count < Values.Count)
         {
             Prices.Add(Prices[Prices.Count - 1] * mul);
-            mul = Math.Max(min, mul * halver);
+            mul = Math.Max(min, mul * decay);
         }
     }
 }
@@ -127,12 +127,12 @@ public class SpeedUpgrade : Upgrade
 
         float mul = 2.5f;
         float min = 1.7f;
-        float halver = 0.9f;
+        float decay = 0.9f;
 
         while (Prices.Count < Values.Count)
         {
             Prices.Add(Prices[Prices.Count - 1] * mul);
-            mul = Math.Max(min, mul * halver);
+            mul = Math.Max(min, mul * decay);
         }
     }
 }
@@ -156,12 +156,12 @@ public class WidthUpgrade : Upgrade
 
         float mul = 3.5f;
         float min = 1.5f;
-        float halver = 1f;
+        float decay = 1f;
 
         while (Prices.Count < Values.Count)
         {
             Prices.Add(Prices[Prices.Count - 1] * mul);
-            mul = Math.Max(min, mul * halver);
+            mul = Math.Max(min, mul * decay);
         }
     }
 
@@ -204,12 +204,12 @@ public class RewardUpgrade : Upgrade
 
         float mul = 1.6f;
         float min = 1.5f;
-        float halver = 0.99f;
+        float decay = 0.99f;
 
         while (Prices.Count < Values.Count)
         {
             Prices.Add(Prices[Prices.Count - 1] * mul);
-            mul = Math.Max(min, mul * halver);
+            mul = Math.Max(min, mul * decay);
         }
     }
 }
@@ -252,12 +252,12 @@ public class SellUpgrade : Upgrade
 
         float mul = 2f;
         float min = 1.5f;
-        float halver = 0.95f;
+        float decay = 0.95f;
 
         while (Prices.Count < Values.Count)
         {
             Prices.Add(Prices[Prices.Count - 1] * mul);
-            mul = Math.Max(min, mul * halver);
+            mul = Math.Max(min, mul * decay);
         }
     }
 }
