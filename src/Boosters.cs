@@ -4,11 +4,6 @@ public class Booster
 {
     protected float SecondsToBeActive = 0.0f;
 
-    public Booster()
-    {
-
-    }
-
     public virtual void Start()
     {
         SecondsToBeActive = 60.0f;
@@ -53,11 +48,6 @@ public class Booster
 
 public class MoneyBooster : Booster
 {
-    public MoneyBooster()
-    {
-
-    }
-
     public override void Start()
     {
         SecondsToBeActive = 60.0f;
@@ -77,11 +67,6 @@ public class MoneyBooster : Booster
 
 public class SpeedBooster : Booster
 {
-    public SpeedBooster()
-    {
-
-    }
-
     public override void Start()
     {
         SecondsToBeActive = 60.0f;

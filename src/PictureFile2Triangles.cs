@@ -21,10 +21,6 @@ public class PictureFile2Triangles
 
 	private static Difference _colorInvert = new Difference(Color.white, 1f);
 
-	public PictureFile2Triangles()
-	{
-	}
-
 	public void LoadPictureFileIntoPolyPicture(PictureDef def, PictureFile pictureFile, PolyPicture pic, ModelType type)
 	{
 		_figuresZOffset.Clear();

@@ -5,10 +5,6 @@ using UnityEngine;
 
 public class Upgrade
 {
-    public Upgrade()
-    {
-    }
-
     public int CurrentLevel;
     public string Name;
     public List<float> Prices = new List<float>();

@@ -9,10 +9,6 @@ public class UserProgress
     private static UserProgress __instance = null;
     private static string __fileName = UnityEngine.Application.persistentDataPath + "/progress5.gd";
 
-    public UserProgress()
-    {
-    }
-
     public static UserProgress Instance
     {
         get
